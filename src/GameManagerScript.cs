@@ -21,7 +21,13 @@ public class GameManagerScript : MonoBehaviour {
 	/// </summary>
 	void Update(){
 		paralax.minecartSpeed = cartSpeed.speed/10;
+		float distanceBefore = progressBar.distanceTraveled;
 		progressBar.AddCartProgress (cartSpeed.speed);
+		// One obstacle each obstacleDistance and one cloud each cloudDistance travelled.
+		if((int)(progressBar.distanceTraveled/obstacleDistance) > (int)(distanceBefore/obstacleDistance))
+			paralax.SpawnObstacle ();
+		if((int)(progressBar.distanceTraveled/cloudDistance) > (int)(distanceBefore/cloudDistance))
+			paralax.SpawnCloud ();
 		// Zoom runs from 1 at rest down to 0.25 at maxSpeed, e.g. half speed gives 0.625.
 		scalingScript.zoom = 1-(cartSpeed.speed/cartSpeed.maxSpeed)*.75f;
 		// The train sits 1 world unit behind per 1000 distance it trails the cart.

@@ -47,10 +47,12 @@ public class ParalaxingScript : MonoBehaviour {
 		}
 
 		// Clouds move at a third of the cart's scroll speed for depth.
-		foreach(GameObject cloud in cloudObjs)
+		foreach(GameObject cloud in cloudObjs.ToArray())
 		{
-			if (cloud.transform.position.x <= (-4 - cloud.GetComponent<SpriteRenderer>().sprite.rect.width/100)/2)
+			if (cloud.transform.position.x <= (-8 - cloud.GetComponent<SpriteRenderer>().sprite.rect.width/100)/2) {
 				cloudObjs.Remove(cloud);
+				Destroy (cloud);
+			}
 			cloud.transform.position -= new Vector3(.33f * Time.deltaTime * minecartSpeed,0,0);
 		}
 	}
@@ -59,7 +61,17 @@ public class ParalaxingScript : MonoBehaviour {
 		{
 			int rand = Random.Range(0, obstacles.Count);
 			// Spawned just beyond the right edge, at y -1.47.
-			GameObject obstacle = (GameObject)Instantiate (obstacles [rand], new Vector3 (4 + obstacles [rand].transform.GetComponent<SpriteRenderer> ().sprite.rect.width / 2, -1.47f, 0), Quaternion.identity);
+			GameObject obstacle = (GameObject)Instantiate (obstacles [rand], new Vector3 (4 + obstacles [rand].transform.GetComponent<SpriteRenderer> ().sprite.rect.width / 200, -1.47f, 0), Quaternion.identity);
 			obstacleObjs.Add (obstacle);
+		}
+
+		public void SpawnCloud()
+		{
+			int rand = Random.Range(0, clouds.Count);
+			// Spawned just beyond the right edge, at y 2.5 in the sky.
+			GameObject cloud = new GameObject ("Cloud");
+			cloud.AddComponent<SpriteRenderer> ().sprite = clouds [rand];
+			cloud.transform.position = new Vector3 (4 + clouds [rand].rect.width / 200, 2.5f, 0);
+			cloudObjs.Add (cloud);
 		}
 }
