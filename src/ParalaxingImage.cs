@@ -62,7 +62,7 @@ public class ParalaxingImage{
 	/// </summary>
 	public void ResetToStart(GameObject sprite){
 		if(movesLeft){
-			sprite.transform.position = new Vector3((screenSizeToWorld + sprite.GetComponent<SpriteRenderer>().sprite.rect.width/100)/2 - 
+			sprite.transform.position = new Vector3((screenSizeToWorld + sprite.GetComponent<SpriteRenderer>().sprite.rect.width/100)/2 + 
 			(sprite.transform.position.x - (-screenSizeToWorld - sprite.GetComponent<SpriteRenderer>().sprite.rect.width/100)/2),
 			sprite.transform.position.y,
 			sprite.transform.position.z);
