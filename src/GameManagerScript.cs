@@ -36,7 +36,7 @@ public class GameManagerScript : MonoBehaviour {
 		// pursuit faster.
 		if(cartSpeed.speed > topSpeed){
 			topSpeed = cartSpeed.speed;
-			progressBar.trainSpeed = topSpeed;
+			progressBar.trainSpeed = Mathf.Max (progressBar.trainSpeed, topSpeed);
 		}
 	}
 	public void KillGame()

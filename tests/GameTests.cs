@@ -102,7 +102,10 @@ public class GameTests : IDisposable
 	public void CartSpeedDrivesScrollProgressZoomAndTheTrain()
 	{
 		Program.Start("Game");
-		Pump(400);
+		while (Get<CartSpeed>("HandTrolley").speed <= 80)
+			Pump(1);
+		Assert.Equal(115, Get<ProgressBarScript>("ProgressBar").trainSpeed);
+		Pump(400 - Engine.frame);
 		float best = Get<CartSpeed>("HandTrolley").speed;
 		Input.axes.Clear();
 		Run(20);
