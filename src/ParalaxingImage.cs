@@ -74,8 +74,8 @@ public class ParalaxingImage{
 		}
 	}
 	public void SetSpacing(){
-		float maxXPos = 0;
-		int indLengthPos = 0;
+		float minXPos = 0;
+		int minXIndex = 0;
 
 		// Integer division happens first: with 2 sprites spacing is 4 * 1.5 = 6, with 3 it is 2 *
 		// 1.5 = 3.
@@ -84,17 +84,17 @@ public class ParalaxingImage{
 		// The leftmost sprite is the anchor; i == 0 seeds the minimum.
 		for(int i = 0; i < sprites.Count; i++) // finding the smallest x value
 		{
-			if(sprites[i].transform.position.x < maxXPos || i == 0){
-				maxXPos = sprites[i].transform.position.x;
-				indLengthPos = i;
+			if(sprites[i].transform.position.x < minXPos || i == 0){
+				minXPos = sprites[i].transform.position.x;
+				minXIndex = i;
 			}
 		}
 
 		// Walks the list cyclically from the anchor, placing each sprite after the previous one in
 		// list order, so list order must match left-to-right order.
-		for(int i=indLengthPos; i < indLengthPos+sprites.Count;i++){
+		for(int i=minXIndex; i < minXIndex+sprites.Count;i++){
 
-			if(i != indLengthPos){
+			if(i != minXIndex){
 				if(i%sprites.Count == 0){
 					// Index 0 follows the last list entry when the walk wraps.
 					sprites[0].transform.position = new Vector3(sprites[(i-1)%sprites.Count].transform.position.x 
