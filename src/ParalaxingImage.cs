@@ -79,7 +79,7 @@ public class ParalaxingImage{
 
 		// Integer division happens first: with 2 sprites spacing is 4 * 1.5 = 6, with 3 it is 2 *
 		// 1.5 = 3.
-		spacing = 8/sprites.Count*1.5f;
+		spacing = screenSizeToWorld/sprites.Count*1.5f;
 
 		// The leftmost sprite is the anchor; i == 0 seeds the minimum.
 		for(int i = 0; i < sprites.Count; i++) // finding the smallest x value
