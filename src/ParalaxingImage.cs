@@ -15,8 +15,7 @@ public class ParalaxingImage{
 	public GameObject parent;
 
 	/// <summary>
-	/// Neither constructor is used by the shown code; instances come from serialized inspector
-	/// data.
+	/// Neither constructor is used; instances come from serialized inspector data.
 	/// </summary>
 	ParalaxingImage(float speed, bool movesLeftBool){
 		scrollSpeed = speed;
